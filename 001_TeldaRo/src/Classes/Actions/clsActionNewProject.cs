@@ -1,0 +1,112 @@
+using System;
+using PWBaseAddin.BaseClasses;
+using PWID.Interfaces;
+using PWID.Enumerations;
+using TeldaRo.Classes.General;
+
+namespace TeldaRo.Classes.Actions
+{
+    /// <summary>
+    /// Opens a new project through the kernel's action interface; the result arrives in
+    /// Action_NewProject.
+    /// </summary>
+    public class clsActionNewProject : clsBaseAction
+    {
+        private PWID.Interfaces.IPACTwareAction m_PWAction = null;
+
+        private PACTwareEnumSaveMode m_SaveMode = PACTwareEnumSaveMode.saveOpenedProject;
+
+
+        public clsActionNewProject(clsPWBaseAddin addin)
+            : base(addin)
+        {
+        }
+
+        public clsActionNewProject(clsPWBaseAddin addin, PACTwareEnumSaveMode savemode)
+            : this(addin)
+        {
+            m_SaveMode = savemode;
+        }
+
+        protected override bool Dispose(bool disposing)
+        {
+            m_PWAction = null;
+
+            return base.Dispose(disposing);
+        }
+
+        protected override void DoStartAction()
+        {
+            bool bok = false;
+            // Allow to call this action on every node
+            //
+            bok = true;
+
+            if (bok)
+            {
+                if (Addin.UIKernel != null)
+                {
+                    m_PWAction = Addin.UIKernel.PACTwareKernel as PWID.Interfaces.IPACTwareAction;
+                }
+
+                if (m_PWAction == null)
+                {
+                    SetErrorText("PACTwareAction interface not found");
+                    SetState(enumActionState.stErrorResume);
+                    bok = false;
+                }
+            }
+
+            if (bok)
+            {
+                // The project id is a braced upper-case GUID. A null async result means the
+                // request was not accepted.
+                if (m_PWAction.BeginNewProject(
+                    "{" + System.Guid.NewGuid().ToString().ToUpper() + "}",
+                    "", m_SaveMode, Action_NewProject, null) == null)
+                {
+                    SetErrorText("NewProject returned false");
+                    SetState(enumActionState.stErrorResume);
+                    bok = false;
+                }
+            }
+
+        }
+
+
+        private void Action_NewProject(IAsyncResult result)
+        {
+            // The field is taken and cleared first, so the callback finishes the project at most
+            // once.
+            PWID.Interfaces.IPACTwareAction pwaction1 = m_PWAction;
+
+            m_PWAction = null;
+
+            if (pwaction1 != null)
+            {
+                try
+                {
+                    bool bok1 = pwaction1.EndNewProject(result);
+
+                    if (bok1)
+                    {
+                        SetState(enumActionState.stFinished);
+                    }
+                    else
+                    {
+                        SetErrorText("OnNewProject returned false");
+                        SetState(enumActionState.stErrorResume);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    // Exceptions from EndNewProject become the error text and put the action into
+                    // the error state.
+                    SetErrorText(ex.Message);
+                    SetState(enumActionState.stErrorResume);
+                }
+            }
+        }
+
+    }
+}
