@@ -6,10 +6,8 @@ using System.Windows.Forms;
 //Addin specific SRCREFS:
 using SELBERO.Language;
 using PWBaseAddin.BaseClasses;
+using PWBaseAddin.HelperClasses;
 using PWID;
-using PWID.Interfaces;
-using PWID.Classes;
-using PWID.Enumerations;
 using TeldaRo.Classes.General;
 
 namespace TeldaRo
@@ -56,7 +54,7 @@ namespace TeldaRo
         /// Set additional ad-on Context Menu entry during creation time.
         /// Called once.
         /// </summary>
-        protected override void SetMenu(List<PACTwareMenuItem> menu, PACTwareEnumMenuTyp typ, IPACTwareProjectNode node)
+        protected override void SetMenu(clsPWMenu menu, PACTwareEnumMenuTyp typ, IPACTwareProjectNode node)
         {
             // Only device and gateway nodes get the entry; every other menu type leaves the list
             // untouched.
@@ -66,7 +64,7 @@ namespace TeldaRo
                 case PACTwareEnumMenuTyp.gateway:
                     // Its interface type is Undefined, which GetUserInterfaceControlName maps to
                     // the wizard control.
-                    menu.Add(new PACTwareMenuItem(true, GetLangText(enumLangId.LabelAddinName), false, true, null, null, PACTwareEnumUserinterfaceType.Undefined, ""));
+                    menu.AddMenuItem(new clsPWMenuItem(GetLangText(enumLangId.LabelAddinName), false, true, null, null, PACTwareEnumUserinterfaceType.Undefined, ""));
                     break;
             }
 
@@ -77,26 +75,37 @@ namespace TeldaRo
         /// Provides addin defined user control during creation.
         /// Called once for every Typ and Typinfopair.
         /// </summary>
-        protected override PACTwareUserInterfaceInformation GetUserInterfaceControlName(PACTwareEnumUserinterfaceType typ, string typinfo)
+        protected override string GetUserInterfaceControlName(PACTwareEnumUserinterfaceType typ, string typinfo)
         {
-            PACTwareUserInterfaceInformation ui = null;
+            string ui = null;
             if (typ==PACTwareEnumUserinterfaceType.Undefined)
             {
                 // The control is looked up by its full type name, so renaming the class or
                 // namespace breaks this string.
-                ui = new PACTwareUserInterfaceInformation("TeldaRo.ctrlAddinIOLinkScan", PACTwareEnumWindowDisplayTyp.Undocked);
+                ui = Assembly.GetExecutingAssembly().Location + "|TeldaRo.ctrlAddinIOLinkScan";
             }
-            else if (typ==PACTwareEnumUserinterfaceType.About)
+            else if (typ==PACTwareEnumUserinterfaceType.AddinHelpAbout)
             {
-                ui = new PACTwareUserInterfaceInformation("TeldaRo.ctrlAddinIOLinkScanAbout", PACTwareEnumWindowDisplayTyp.Undocked);
+                ui = Assembly.GetExecutingAssembly().Location + "|TeldaRo.ctrlAddinIOLinkScanAbout";
             }
             else
             {
-                // Any other interface type is left to the base class, which may return null.
+                // Any other interface type is left to the base class, which may return "".
                 ui=base.GetUserInterfaceControlName(typ,typinfo);
             }
             return ui;
-        }//protected override PACTwareUserInterfaceInformation GetUserInterfaceControlName(PWID.Enumerations.PACTwareEnumUserinterfaceType typ, string typinfo) 
+        }//protected override string GetUserInterfaceControlName(PWID.PACTwareEnumUserinterfaceType typ, string typinfo) 
+
+        /// <summary>
+        /// The wizard and the About window are shown undocked; other types keep the base class's display type.
+        /// </summary>
+        protected override string GetUserInterfaceControlName(PACTwareEnumUserinterfaceType typ, string typinfo, ref PACTwareEnumWindowDisplayTyp windowdisplaytyp)
+        {
+            string ui = base.GetUserInterfaceControlName(typ, typinfo, ref windowdisplaytyp);
+            if ((typ==PACTwareEnumUserinterfaceType.Undefined) || (typ==PACTwareEnumUserinterfaceType.AddinHelpAbout))
+                windowdisplaytyp = PACTwareEnumWindowDisplayTyp.Undocked;
+            return ui;
+        }
 
 #endregion Constructor & Addin stuff 
 

@@ -1,5 +1,5 @@
 using System;
-using PWID.Interfaces;
+using PWID;
 using Jigfdt.Fdt100;
 using System.Windows.Forms;
 
@@ -108,6 +108,27 @@ namespace TeldaRo.Classes
             }
 
             return (chcoll);
+        }
+
+        /// <summary>
+        /// The index is 1-based, as the callers loop from 1 to Count.
+        /// </summary>
+        public static IFdtChannel get_Item(IPACTwareProjectNode node, IFdtChannelCollection chcoll, int index)
+        {
+            IFdtChannel ch = null;
+
+            try
+            {
+                ch = chcoll[index];
+                m_LastError = "";
+            }
+            catch (Exception ex)
+            {
+                m_LastError = "Error in IFdtChannelCollection->Item(" + ex.Message + ")";
+                ch = null;
+            }
+
+            return (ch);
         }
 
         public static string GetChannelPath(IPACTwareProjectNode node, IFdtChannel chobj)

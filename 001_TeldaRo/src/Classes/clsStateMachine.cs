@@ -7,8 +7,8 @@ using TeldaRo.Classes.DeviceDescription;
 using TeldaRo.Classes.General;
 using PWBaseAddin.ActionClasses;
 using PWBaseAddin.BaseClasses;
-using PWID.Enumerations;
-using PWID.Interfaces;
+using PWID;
+using clsActionNewProject = TeldaRo.Classes.Actions.clsActionNewProject;
 
 
 namespace TeldaRo.Classes
@@ -115,9 +115,9 @@ namespace TeldaRo.Classes
             OnStateTextChanged( enumLangId.LabelInitializeProject );
             // An empty project needs no reset, so the step is skipped. The state advances
             // synchronously from inside this call.
-            if (m_Addin.UIKernel.PACTwareKernel.Project.Collection.Count > 0)
+            if (m_Addin.GetProjectNodeCollection().Count > 0)
             {
-                clsActionNewProject action = new clsActionNewProject(m_Addin, (m_AskSave) ? PACTwareEnumSaveMode.SaveAsk : PACTwareEnumSaveMode.None);
+                clsActionNewProject action = new clsActionNewProject(m_Addin, (m_AskSave) ? PACTwareEnumSaveMode.PSM_ASKFORUSER : PACTwareEnumSaveMode.PSM_NOTSAVE);
                 // The go-online handler is reused here. An error or timeout while creating the
                 // project ends the machine without error text.
                 action.StateChanged += ActionGoOnline_StateChanged;
@@ -135,7 +135,7 @@ namespace TeldaRo.Classes
 
             // The first catalogue node whose ProgId and name both match is used; any later
             // duplicates are ignored.
-            foreach (IPACTwareCatalogueNode node in m_Addin.UIKernel.PACTwareKernel.Catalogue.Collection)
+            foreach (IPACTwareCatalogueNode node in m_Addin.GetDeviceCatalogueCollection())
             {
                 if ((node.ProgId == m_DtmClass) && (node.Name == m_DtmName))
                 {
@@ -146,7 +146,7 @@ namespace TeldaRo.Classes
             if (action == null)
             {
                 // Ends the machine here, so no master is added and no later state runs.
-                OnStateMachineFinished( null, m_Addin.GetLangText( enumLangId.LabelActionError, m_Addin.GetLangText( enumLangId.LabelDtmNotFound, m_DtmName ) ) );
+                OnStateMachineFinished( null, m_Addin.GetLangText( enumLangId.LabelError, m_Addin.GetLangText( enumLangId.LabelCommunicationNotFound, m_DtmName ) ) );
             }else
             {
                 action.StateChanged += ActionAddCommunication_StateChanged;
@@ -159,7 +159,7 @@ namespace TeldaRo.Classes
         {
             clsActionConnectNode action = null;
 
-            OnStateTextChanged( m_Addin.GetLangText( enumLangId.LabelCommunicationOnline, m_DtmName ) );
+            OnStateTextChanged( m_Addin.GetLangText( enumLangId.LabelCommunicationGoOnline, m_DtmName ) );
 
             // Only valid after the add-communication step has stored m_CommNode from the finished
             // add action.
@@ -201,7 +201,7 @@ namespace TeldaRo.Classes
                                                                                  clsToolFunctions.MakeWord(m_DeviceId2, m_DeviceId3));
             // Catalogue nodes without a ProgId are skipped, because they cannot match any local
             // descriptor.
-            foreach (IPACTwareCatalogueNode node in m_Addin.UIKernel.PACTwareKernel.Catalogue.Collection)
+            foreach (IPACTwareCatalogueNode node in m_Addin.GetDeviceCatalogueCollection())
             {
                 if (!String.IsNullOrEmpty(node.ProgId))
                 {
@@ -303,7 +303,7 @@ namespace TeldaRo.Classes
             {
                 // No matching catalogue entry ends the machine with an error, and no device is
                 // added.
-                OnStateMachineFinished( null, m_Addin.GetLangText( enumLangId.LabelActionError, m_Addin.GetLangText( enumLangId.LabelNoCatalogueEntryFound ) ) );
+                OnStateMachineFinished( null, m_Addin.GetLangText( enumLangId.LabelError, m_Addin.GetLangText( enumLangId.LabelNoCatalogueEntryFound ) ) );
             }
         }
 
@@ -323,7 +323,7 @@ namespace TeldaRo.Classes
         {
             clsActionConnectNode action = null;
 
-            OnStateTextChanged( m_Addin.GetLangText( enumLangId.LabelDeviceOnline, m_CatalogueNode.Name ) );
+            OnStateTextChanged( m_Addin.GetLangText( enumLangId.LabelDeviceGoOnline, m_CatalogueNode.Name ) );
             // m_DeviceNode is set by the add-device callback before this state runs.
             action = new clsActionConnectNode(m_Addin, m_DeviceNode, false);
             action.StateChanged += ActionGoOnline_StateChanged;
@@ -395,9 +395,9 @@ namespace TeldaRo.Classes
         //--------------------------------------------------------------------------
         public void Start()
         {
-            // Runs only while the state is still Start, so calling this again once the machine has
+            // Runs only while the state is still Initial, so calling this again once the machine has
             // advanced does nothing.
-            if (m_State == enumState.Start)
+            if (m_State == enumState.Initial)
             {
                 OnStateTextChanged( enumLangId.LabelInitializeAddin, enumLangId.LabelOneMoment );
                 SetNextState( null );
@@ -415,13 +415,13 @@ namespace TeldaRo.Classes
             {
                 switch (newstate)
                 {
-                    case enumActionState.ActionFinished:
+                    case enumActionState.DONESUCCESS:
                         SetNextState( action );
                         break;
-                    case enumActionState.ActionError:
-                        OnStateMachineFinished( action, m_Addin.GetLangText( enumLangId.LabelActionError, action.ErrorText ) );
+                    case enumActionState.DONEERROR:
+                        OnStateMachineFinished( action, m_Addin.GetLangText( enumLangId.LabelError, action.ErrorText ) );
                         break;
-                    case enumActionState.ActionTimeout:
+                    case enumActionState.DONECANCEL:
                         OnStateMachineFinished( action );
                         break;
                 }
@@ -436,12 +436,12 @@ namespace TeldaRo.Classes
             {
                 switch (newstate)
                 {
-                    case enumActionState.ActionFinished:
+                    case enumActionState.DONESUCCESS:
                         SetNextState( action );
                         break;
-                    case enumActionState.ActionError:
+                    case enumActionState.DONEERROR:
                     // Online steps report errors and timeouts alike without error text.
-                    case enumActionState.ActionTimeout:
+                    case enumActionState.DONECANCEL:
                         OnStateMachineFinished( action );
                         break;
                 }
@@ -457,16 +457,16 @@ namespace TeldaRo.Classes
             {
                 switch (newstate)
                 {
-                    case enumActionState.ActionFinished:
+                    case enumActionState.DONESUCCESS:
                         // The new master node must be stored before SetNextState, because the next
                         // state connects it.
                         m_CommNode = action.NewDevice;
                         SetNextState( action );
                         break;
-                    case enumActionState.ActionError:
-                        OnStateMachineFinished( action, m_Addin.GetLangText( enumLangId.LabelActionError, action.ErrorText ) );
+                    case enumActionState.DONEERROR:
+                        OnStateMachineFinished( action, m_Addin.GetLangText( enumLangId.LabelError, action.ErrorText ) );
                         break;
-                    case enumActionState.ActionTimeout:
+                    case enumActionState.DONECANCEL:
                         OnStateMachineFinished( action );
                         break;
                 }
@@ -482,7 +482,7 @@ namespace TeldaRo.Classes
             {
                 switch (newstate)
                 {
-                    case enumActionState.ActionFinished:
+                    case enumActionState.DONESUCCESS:
                         // The identity is copied before SetNextState, because FindDevice runs
                         // synchronously inside that call and reads these fields.
                         m_DeviceId1     = action.DeviceId1;
@@ -493,10 +493,10 @@ namespace TeldaRo.Classes
                         m_ProductName   = action.ProductName;
                         SetNextState( action );
                         break;
-                    case enumActionState.ActionError:
-                        OnStateMachineFinished( action, m_Addin.GetLangText( enumLangId.LabelActionError, action.ErrorText ) );
+                    case enumActionState.DONEERROR:
+                        OnStateMachineFinished( action, m_Addin.GetLangText( enumLangId.LabelError, action.ErrorText ) );
                         break;
-                    case enumActionState.ActionTimeout:
+                    case enumActionState.DONECANCEL:
                         OnStateMachineFinished( action );
                         break;
                 }
@@ -512,16 +512,16 @@ namespace TeldaRo.Classes
             {
                 switch (newstate)
                 {
-                    case enumActionState.ActionFinished:
+                    case enumActionState.DONESUCCESS:
                         // Stored before advancing, because the online and UI steps both use this
                         // node.
                         m_DeviceNode = action.NewDevice;
                         SetNextState( action );
                         break;
-                    case enumActionState.ActionError:
-                        OnStateMachineFinished( action, m_Addin.GetLangText( enumLangId.LabelActionError, action.ErrorText ) );
+                    case enumActionState.DONEERROR:
+                        OnStateMachineFinished( action, m_Addin.GetLangText( enumLangId.LabelError, action.ErrorText ) );
                         break;
-                    case enumActionState.ActionTimeout:
+                    case enumActionState.DONECANCEL:
                         OnStateMachineFinished( action );
                         break;
                 }

@@ -45,9 +45,9 @@ namespace PWBaseAddin.BaseClasses
 		{
 			bool bret = false;
 			
-			// The state is not changed here. Until DoStartAction moves it away from EnumIdle
+			// The state is not changed here. Until DoStartAction moves it away from INITIALIZED
 			// through SetState, each call queues another run.
-			if (m_State == enumActionState.EnumIdle)
+			if (m_State == enumActionState.INITIALIZED)
 			{
 				// m_Addin is null after Dispose, so this needs an undisposed action.
 				IPACTwareGUIThreadInvoker ThreadInvoke = m_Addin.UIKernel as IPACTwareGUIThreadInvoker;

@@ -3,7 +3,7 @@ using System.Text;
 using Jigfdt.Fdt100;
 using System.Windows.Forms;
 using PWBaseAddin.BaseClasses;
-using PWID.Interfaces;
+using PWID;
 using TeldaRo.Classes.General;
 
 
@@ -107,7 +107,7 @@ namespace TeldaRo.Classes.Actions
 
                         if (m_Comm != null)
                         {
-                            string systag = CommProjNode.Id;
+                            string systag = CommProjNode.id;
 
                             m_CurrentInvokeId = clsToolFunctions.GetGuid();
 
@@ -150,7 +150,7 @@ namespace TeldaRo.Classes.Actions
             {
                 SetErrorText("Abort received");
 
-                SetState(enumActionState.stErrorResume);
+                SetState(enumActionState.DONEERROR);
             }
         }
 
@@ -200,7 +200,7 @@ namespace TeldaRo.Classes.Actions
                 {
                     SetErrorText(errortext);
 
-                    SetState(enumActionState.stErrorResume);
+                    SetState(enumActionState.DONEERROR);
                 }
             }
         }
@@ -213,9 +213,9 @@ namespace TeldaRo.Classes.Actions
 
                 // A state that is already finished or in error is not overwritten by the
                 // disconnect.
-                if (State < enumActionState.stFinished)
+                if (State < enumActionState.DONESUCCESS)
                 {
-                    SetState((m_VendorDataValid) ? enumActionState.stFinished : enumActionState.stErrorResume);
+                    SetState((m_VendorDataValid) ? enumActionState.DONESUCCESS : enumActionState.DONEERROR);
                 }
             }
         }
@@ -308,7 +308,7 @@ namespace TeldaRo.Classes.Actions
                 }
                 else
                 {
-                    SetState((m_VendorDataValid) ? enumActionState.stFinished : enumActionState.stErrorResume);
+                    SetState((m_VendorDataValid) ? enumActionState.DONESUCCESS : enumActionState.DONEERROR);
                 }
             }
 

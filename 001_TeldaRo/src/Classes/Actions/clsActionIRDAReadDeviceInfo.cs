@@ -3,7 +3,7 @@ using System.Text;
 using Jigfdt.Fdt100;
 using System.Windows.Forms;
 using PWBaseAddin.BaseClasses;
-using PWID.Interfaces;
+using PWID;
 using TeldaRo.Classes.General;
 
 
@@ -101,7 +101,7 @@ namespace TeldaRo.Classes.Actions
 
                         if (m_Comm != null)
                         {
-                            string systag = CommProjNode.Id;
+                            string systag = CommProjNode.id;
 
                             m_CurrentInvokeId = clsToolFunctions.GetGuid();
 
@@ -144,7 +144,7 @@ namespace TeldaRo.Classes.Actions
             {
                 SetErrorText("Abort received");
 
-                SetState(enumActionState.stErrorResume);
+                SetState(enumActionState.DONEERROR);
             }
         }
 
@@ -198,7 +198,7 @@ namespace TeldaRo.Classes.Actions
                 if (errortext != "")
                 {
                     SetErrorText(errortext);
-                    SetState(enumActionState.stErrorResume);
+                    SetState(enumActionState.DONEERROR);
                 }
             }
         }
@@ -210,9 +210,9 @@ namespace TeldaRo.Classes.Actions
                 m_CurrentInvokeId = "";
 
                 // A state that has already been decided is not overwritten.
-                if (State < enumActionState.stFinished)
+                if (State < enumActionState.DONESUCCESS)
                 {
-                    SetState((m_VendorDataValid) ? enumActionState.stFinished : enumActionState.stErrorResume);
+                    SetState((m_VendorDataValid) ? enumActionState.DONESUCCESS : enumActionState.DONEERROR);
                 }
             }
         }
@@ -332,7 +332,7 @@ namespace TeldaRo.Classes.Actions
                 }
                 else
                 {
-                    SetState((m_VendorDataValid) ? enumActionState.stFinished : enumActionState.stErrorResume);
+                    SetState((m_VendorDataValid) ? enumActionState.DONESUCCESS : enumActionState.DONEERROR);
                 }
             }
 

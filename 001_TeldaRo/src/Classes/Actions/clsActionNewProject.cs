@@ -1,7 +1,6 @@
 using System;
 using PWBaseAddin.BaseClasses;
-using PWID.Interfaces;
-using PWID.Enumerations;
+using PWID;
 using TeldaRo.Classes.General;
 
 namespace TeldaRo.Classes.Actions
@@ -12,7 +11,7 @@ namespace TeldaRo.Classes.Actions
     /// </summary>
     public class clsActionNewProject : clsBaseAction
     {
-        private PWID.Interfaces.IPACTwareAction m_PWAction = null;
+        private PWID.IPACTwareAction m_PWAction = null;
 
         private PACTwareEnumSaveMode m_SaveMode = PACTwareEnumSaveMode.saveOpenedProject;
 
@@ -46,13 +45,13 @@ namespace TeldaRo.Classes.Actions
             {
                 if (Addin.UIKernel != null)
                 {
-                    m_PWAction = Addin.UIKernel.PACTwareKernel as PWID.Interfaces.IPACTwareAction;
+                    m_PWAction = Addin.UIKernel.PACTwareKernel() as PWID.IPACTwareAction;
                 }
 
                 if (m_PWAction == null)
                 {
                     SetErrorText("PACTwareAction interface not found");
-                    SetState(enumActionState.stErrorResume);
+                    SetState(enumActionState.DONEERROR);
                     bok = false;
                 }
             }
@@ -66,7 +65,7 @@ namespace TeldaRo.Classes.Actions
                     "", m_SaveMode, Action_NewProject, null) == null)
                 {
                     SetErrorText("NewProject returned false");
-                    SetState(enumActionState.stErrorResume);
+                    SetState(enumActionState.DONEERROR);
                     bok = false;
                 }
             }
@@ -78,7 +77,7 @@ namespace TeldaRo.Classes.Actions
         {
             // The field is taken and cleared first, so the callback finishes the project at most
             // once.
-            PWID.Interfaces.IPACTwareAction pwaction1 = m_PWAction;
+            PWID.IPACTwareAction pwaction1 = m_PWAction;
 
             m_PWAction = null;
 
@@ -90,12 +89,12 @@ namespace TeldaRo.Classes.Actions
 
                     if (bok1)
                     {
-                        SetState(enumActionState.stFinished);
+                        SetState(enumActionState.DONESUCCESS);
                     }
                     else
                     {
                         SetErrorText("OnNewProject returned false");
-                        SetState(enumActionState.stErrorResume);
+                        SetState(enumActionState.DONEERROR);
                     }
                 }
                 catch (Exception ex)
@@ -103,7 +102,7 @@ namespace TeldaRo.Classes.Actions
                     // Exceptions from EndNewProject become the error text and put the action into
                     // the error state.
                     SetErrorText(ex.Message);
-                    SetState(enumActionState.stErrorResume);
+                    SetState(enumActionState.DONEERROR);
                 }
             }
         }

@@ -1,6 +1,6 @@
 using System;
 using PWBaseAddin.BaseClasses;
-using PWID.Interfaces;
+using PWID;
 using System.Windows.Forms;
 using TeldaRo.Classes.General;
 

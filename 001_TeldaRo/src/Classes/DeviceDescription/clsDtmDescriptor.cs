@@ -1,7 +1,6 @@
 using System.Xml;
 using System.Runtime.InteropServices;
 using TeldaRo.Classes.General;
-using FDT.Fdt100.DtmObjectModel;
 
 
 namespace TeldaRo.Classes.DeviceDescription

@@ -1,5 +1,3 @@
-using FDT.Fdt100.UserCode;
-using PWBaseAddin.General;
 
 namespace TeldaRo.Classes.DtmDescription
 {
