@@ -69,8 +69,8 @@ namespace PWHost
 		public bool TransactionRequest(string invokeId, string request)
 		{
 			XmlElement req = Parse(request);
-			IFdtCommunicationEvents callback;
-			if ((req == null) || (req.LocalName != "ReadRequest") || !m_Connections.TryGetValue(req.GetAttribute("communicationReference"), out callback))
+			IFdtCommunicationEvents callback = Connection(req, "ReadRequest");
+			if (callback == null)
 				return false;
 			int index = int.Parse(req.GetAttribute("index"));
 			byte[] data = Read(index);
@@ -84,8 +84,8 @@ namespace PWHost
 		public bool DisconnectRequest(string invokeId, string request)
 		{
 			XmlElement req = Parse(request);
-			IFdtCommunicationEvents callback;
-			if ((req == null) || (req.LocalName != "DisconnectRequest") || !m_Connections.TryGetValue(req.GetAttribute("communicationReference"), out callback))
+			IFdtCommunicationEvents callback = Connection(req, "DisconnectRequest");
+			if (callback == null)
 				return false;
 			m_Connections.Remove(req.GetAttribute("communicationReference"));
 			m_Kernel.Post(() => callback.OnDisconnectResponse(invokeId, Answer(req, "<DisconnectResponse/>")));
@@ -106,6 +106,15 @@ namespace PWHost
 			{
 			}
 			return null;
+		}
+
+		/// <summary>The caller of the connection that a request of this kind names, or null.</summary>
+		private IFdtCommunicationEvents Connection(XmlElement req, string kind)
+		{
+			IFdtCommunicationEvents callback = null;
+			if ((req != null) && (req.LocalName == kind))
+				m_Connections.TryGetValue(req.GetAttribute("communicationReference"), out callback);
+			return callback;
 		}
 
 		private static string Error(string text)
