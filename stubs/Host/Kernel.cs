@@ -15,10 +15,10 @@ namespace PWHost
 		IPACTwareKernel, IPACTwareProject4, IPACTwareAction
 	{
 		private readonly Control m_Sync = new Control();
-		public readonly CatalogueList CatalogueNodes = new CatalogueList();
 		private readonly List<IPACTwareProjectEvents3> m_ProjectSinks = new List<IPACTwareProjectEvents3>();
 		private readonly List<IPACTwareActionEvents> m_ActionSinks = new List<IPACTwareActionEvents>();
 
+		public readonly CatalogueList CatalogueNodes = new CatalogueList();
 		public readonly ProjectNodeList Nodes = new ProjectNodeList();
 		public readonly Dictionary<string, IPACTwareAddinKernel> Addins = new Dictionary<string, IPACTwareAddinKernel>();
 		public readonly List<Form> Windows = new List<Form>();
@@ -31,6 +31,7 @@ namespace PWHost
 
 		public Kernel(string cataloguefile, string devicefile)
 		{
+			// The handle ties the queue of BeginInvoke to this thread.
 			IntPtr handle = m_Sync.Handle;
 			DeviceFile = devicefile;
 			XmlDocument doc = new XmlDocument();
@@ -63,7 +64,7 @@ namespace PWHost
 		/// <summary>Runs the work later on the window's thread, as the frame's events come.</summary>
 		public void Post(Action work)
 		{
-			m_Sync.BeginInvoke(work);
+			BeginInvoke(work);
 		}
 
 		private void RaiseProject(Action<IPACTwareProjectEvents3> raise)
