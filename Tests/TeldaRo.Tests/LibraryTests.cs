@@ -166,6 +166,7 @@ namespace TeldaRo.Tests
 
 			kernel.ShowWindow(addin, PACTwareEnumUserinterfaceType.AddinHelpAbout, "");
 			Form about = kernel.Windows.Single();
+			Assert.Equal(PACTwareEnumWindowDisplayTyp.EnumToolwindow, ((HostWindow)about).Display);
 			string[] texts = about.Controls[0].Controls.OfType<TextBox>().Select(t => t.Text).ToArray();
 			Assert.Contains(((IPACTwareDescriptor)addin).version, texts);
 			Assert.Contains(typeof(TestAddin).Assembly.Location, texts);

@@ -87,6 +87,7 @@ namespace TeldaRo.Tests
 			kernel.ShowWindow(addin, PACTwareEnumUserinterfaceType.AddinHelpAbout, "");
 			Form about = kernel.Windows.Single();
 			Assert.IsType<ctrlAddinIOLinkScanAbout>(about.Controls[0]);
+			Assert.Equal(PACTwareEnumWindowDisplayTyp.Undocked, ((HostWindow)about).Display);
 			string[] texts = about.Controls[0].Controls.Cast<Control>().Select(c => c.Text).ToArray();
 			Assert.Contains("1.1.0.0", texts);
 			Assert.Contains(new DateTime(2020, 10, 14).ToShortDateString(), texts);

@@ -127,6 +127,7 @@ namespace PWHost
 					return null;
 				string[] parts = progid.Split('|');
 				Control ctrl = (Control)Assembly.LoadFrom(parts[0]).CreateInstance(parts[1]);
+				w.Display = display;
 				w.ClientSize = ctrl.Size;
 				ctrl.Dock = DockStyle.Fill;
 				w.Controls.Add(ctrl);

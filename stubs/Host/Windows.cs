@@ -19,6 +19,8 @@ namespace PWHost
 		}
 
 		public string Id { get; }
+		/// <summary>How the add-in asked for its window to be shown.</summary>
+		public PACTwareEnumWindowDisplayTyp Display { get; set; }
 		/// <summary>Set when the control has asked to be unloaded.</summary>
 		public bool Unloaded { get; private set; }
 
