@@ -92,17 +92,27 @@ namespace PWHost
 
 		public string ShowWindow(object obj, PACTwareEnumUserinterfaceType typ, string typinfo)
 		{
-			HostWindow w = CreateWindow(obj, typ, typinfo);
-			if ((w != null) && !w.Unloaded)
-				w.Show();
-			return w == null ? "" : w.Id;
+			return Show(obj, typ, typinfo, false);
 		}
 
 		public string ShowModalWindow(object obj, PACTwareEnumUserinterfaceType typ, string typinfo)
 		{
+			return Show(obj, typ, typinfo, true);
+		}
+
+		/// <summary>
+		/// A window whose control unloaded itself while it was initialised is not shown.
+		/// </summary>
+		private string Show(object obj, PACTwareEnumUserinterfaceType typ, string typinfo, bool modal)
+		{
 			HostWindow w = CreateWindow(obj, typ, typinfo);
 			if ((w != null) && !w.Unloaded)
-				w.ShowDialog();
+			{
+				if (modal)
+					w.ShowDialog();
+				else
+					w.Show();
+			}
 			return w == null ? "" : w.Id;
 		}
 
