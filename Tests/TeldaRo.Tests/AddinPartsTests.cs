@@ -18,7 +18,7 @@ namespace TeldaRo.Tests
 			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 			Directory.CreateDirectory(dir);
 			File.WriteAllText(Path.Combine(dir, clsDtmDescriptorList.CDTMLISTFILE),
-				"<LIST><DTMS><DTM Generic=\"1\"/><DTM ProgId=\"A.Dtm\" Generic=\"1\"/><DTM ProgId=\"B.Dtm\"/><DTM ProgId=\"A.Dtm\" Generic=\"0\"/></DTMS></LIST>");
+				"<LIST><DTMS>\n <!-- entries -->\n <DTM Generic=\"1\"/><DTM ProgId=\"A.Dtm\" Generic=\"1\"/><DTM ProgId=\"B.Dtm\"/><DTM ProgId=\"A.Dtm\" Generic=\"0\"/></DTMS></LIST>");
 
 			clsDtmDescriptorList list = new clsDtmDescriptorList(dir);
 
@@ -65,7 +65,9 @@ namespace TeldaRo.Tests
 			Assert.True(clsRegistry.DeleteRegKey(Registry.CurrentUser, key + @"\sub"));
 			Assert.Empty(clsRegistry.EnumerateSections(Registry.CurrentUser, key));
 			Assert.Null(clsRegistry.EnumerateSections(Registry.CurrentUser, key + @"\sub"));
-			clsRegistry.DeleteRegKey(Registry.CurrentUser, key);
+			Assert.True(clsRegistry.SetRegValue(Registry.CurrentUser, key, @"a\b", "Count", 1));
+			Assert.True(clsRegistry.DeleteRegKey(Registry.CurrentUser, key));
+			Assert.Null(clsRegistry.EnumerateSections(Registry.CurrentUser, key));
 		}
 
 		[Fact]

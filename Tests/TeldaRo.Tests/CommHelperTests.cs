@@ -54,7 +54,7 @@ namespace TeldaRo.Tests
 			Responses(CIRDA, clsFdtIRDACommHelper.InterpretConnectResponse, clsFdtIRDACommHelper.InterpretReadResponse);
 			string req = clsFdtIRDACommHelper.MakeReadTransaction("{REF}", 21, 3);
 			Assert.Contains("xmlns=\"" + CIRDA + "\"", req);
-			Assert.Contains("<ReadRequest communicationReference=\"{REF}\" index=\"21\" />", req);
+			Assert.Contains("<ReadRequest communicationReference=\"{REF}\" index=\"21\" subIndex=\"3\"/>", req);
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using PWBaseAddin.ActionClasses;
 using PWBaseAddin.BaseClasses;
@@ -10,6 +11,8 @@ using PWBaseAddin.HelperClasses;
 using PWHost;
 using PWID;
 using Xunit;
+
+[assembly: AssemblyVersion("2.3.4.5")]
 
 namespace TeldaRo.Tests
 {
@@ -63,7 +66,10 @@ namespace TeldaRo.Tests
 
 			Assert.Equal(enumActionState.DONESUCCESS, Run(new clsActionNewProject(addin)).State);
 			Assert.Empty(kernel.Nodes);
-			clsActionAddDevice add = (clsActionAddDevice)Run(new clsActionAddDevice(addin, null, kernel.CatalogueNodes[1]));
+			clsActionAddDevice add = new clsActionAddDevice(addin, null, kernel.CatalogueNodes[1]);
+			Assert.True(add.StartAction());
+			Assert.False(add.StartAction());
+			Host.Pump(() => add.State >= enumActionState.DONESUCCESS);
 			Assert.Equal(enumActionState.DONESUCCESS, add.State);
 			IPACTwareProjectNode node = add.NewDevice;
 			Assert.Same(kernel.Nodes.Single(), node);
@@ -102,12 +108,33 @@ namespace TeldaRo.Tests
 				Assert.Equal(f.text, f.action.ErrorText);
 			}
 
+			TestAddin opener = new TestAddin();
+			new KernelOpeningAtOnce().Register(opener);
+			clsBaseAction load = Run(new clsActionLoadProject(opener, Path.GetTempFileName()));
+			Assert.Equal(enumActionState.DONEERROR, load.State);
+			Assert.Equal("OnOpenProject returned false", load.ErrorText);
+
 			TestAddin lonely = new TestAddin();
 			((IPACTwareAddinKernel)lonely).Initialise(new KernelWithoutInvoker());
 			clsActionNewProject action = new clsActionNewProject(lonely);
 			Assert.False(action.StartAction());
 			Assert.Equal("IPACTwareGUIThreadInvoker not available!", action.ErrorText);
 			Assert.Equal(enumActionState.INITIALIZED, action.State);
+		}
+
+		/// <summary>Raises the failed open during OpenProject, which then returns false.</summary>
+		private class KernelOpeningAtOnce : Kernel, IPACTwareAction
+		{
+			private IPACTwareActionEvents m_Sink;
+
+			public KernelOpeningAtOnce() : base(Path.Combine(Host.Dir, "Catalogue.xml"), Path.Combine(Host.Dir, "Device.xml")) { }
+			public new void AddEventSink(IPACTwareActionEvents sink) { m_Sink = sink; }
+			public new void RemoveEventSink(IPACTwareActionEvents sink) { m_Sink = null; }
+			public new bool OpenProject(string filename, PACTwareEnumSaveMode savemode)
+			{
+				m_Sink.OnOpenProject(false);
+				return false;
+			}
 		}
 
 		private class KernelWithoutInvoker : IPACTwareUIKernel
@@ -169,6 +196,7 @@ namespace TeldaRo.Tests
 			Assert.Equal(PACTwareEnumWindowDisplayTyp.EnumToolwindow, ((HostWindow)about).Display);
 			string[] texts = about.Controls[0].Controls.OfType<TextBox>().Select(t => t.Text).ToArray();
 			Assert.Contains(((IPACTwareDescriptor)addin).version, texts);
+			Assert.Contains("2.3.4.5", texts);
 			Assert.Contains(typeof(TestAddin).Assembly.Location, texts);
 			about.Close();
 

@@ -63,11 +63,16 @@ namespace PWBaseAddin.ActionClasses
                 if (m_PWAction.OpenProject(m_ProjectName,
                                            PWID.PACTwareEnumSaveMode.PSM_NOTSAVE) == false)
                 {
-                    SetErrorText("OpenProject returned false");
-                    SetState(enumActionState.DONEERROR);
+                    // If OnOpenProject already ran during the call, it has nulled m_PWAction and
+                    // set the final state, so the failure is not reported a second time.
+                    if (m_PWAction != null)
+                    {
+                        SetErrorText("OpenProject returned false");
+                        SetState(enumActionState.DONEERROR);
+                    }
                     ret = false;
                 }
-                if (ret == false)
+                if ((ret == false) && (m_PWAction != null))
                 {
                     m_PWAction.RemoveEventSink(this);
                 }

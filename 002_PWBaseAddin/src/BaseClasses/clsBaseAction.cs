@@ -45,8 +45,7 @@ namespace PWBaseAddin.BaseClasses
 		{
 			bool bret = false;
 			
-			// The state is not changed here. Until DoStartAction moves it away from INITIALIZED
-			// through SetState, each call queues another run.
+			// The state moves to ACTIVE when the run is queued, so a second call queues nothing.
 			if (m_State == enumActionState.INITIALIZED)
 			{
 				// m_Addin is null after Dispose, so this needs an undisposed action.
@@ -54,6 +53,7 @@ namespace PWBaseAddin.BaseClasses
 				if (ThreadInvoke != null)
 				{
 					bret = true;
+					SetState(enumActionState.ACTIVE);
 					// BeginInvoke only queues the work, so true means the action is queued on the
 					// host's interface thread, not finished.
 					ThreadInvoke.BeginInvoke(new InvokeDelegate(DoStartAction));

@@ -113,7 +113,7 @@ namespace PWBaseAddin.BaseControls
 			get 
 			{
 				// version aus Assembly holen
-				if (m_Version == "") m_Version = Assembly.GetCallingAssembly().GetName().Version.ToString();
+				if (m_Version == "") m_Version = GetType().Assembly.GetName().Version.ToString();
 				return m_Version;
 			}
 		}

@@ -145,9 +145,8 @@ namespace PWBaseAddin.HelperClasses
                     index = GetIndex(item.Id);
                     if (index >= 0)
                     {
-                        // Removal is by reference. If a different object with the same id is
-                        // stored, nothing is removed but true is still returned.
-                        m_Col.Remove(item);
+                        // Removal is by index, so the stored item with this id is removed.
+                        m_Col.RemoveAt(index);
                         ret = true;
                     }
                 }

@@ -201,6 +201,7 @@ namespace TeldaRo.Classes.Actions
                     SetErrorText(errortext);
 
                     SetState(enumActionState.DONEERROR);
+                    if (ReleaseCommunicatonReference) ReleaseCommunicationReference();
                 }
             }
         }
@@ -223,9 +224,10 @@ namespace TeldaRo.Classes.Actions
         void IFdtCommunicationEvents.OnTransactionResponse(string invokeId, string response)
         {
             string errortext = "";
+            bool bcomplete = false;
 
-            // Each response updates the pending ids under the lock; the completion check below
-            // runs after the lock is released.
+            // Each response updates the pending ids under the lock, and reads there whether any
+            // read is still pending, so only the last response completes.
             lock (m_LockObject)
             {
                 if (invokeId == m_CurrentInvokeId)
@@ -290,6 +292,7 @@ namespace TeldaRo.Classes.Actions
 
                     m_CurrentInvokeId1 = "";
                 }
+                bcomplete = (m_CurrentInvokeId == "" && m_CurrentInvokeId1 == "");
             }
 
             if (errortext != "")
@@ -300,7 +303,7 @@ namespace TeldaRo.Classes.Actions
 
             // Completion happens once no read is pending: either a disconnect is sent, or the
             // final state is set directly.
-            if (m_CurrentInvokeId == "" && m_CurrentInvokeId1 == "")
+            if (bcomplete)
             {
                 if (ReleaseCommunicatonReference)
                 {

@@ -171,6 +171,7 @@ namespace TeldaRo.Classes.Actions
                         {
                             m_CurrentInvokeId = "";
                             m_CurrentInvokeId1 = "";
+                            m_CurrentInvokeId2 = "";
 
                             errortext = "Reading IRDA Index VendorID 11 failed.";
                         }
@@ -179,16 +180,16 @@ namespace TeldaRo.Classes.Actions
                         {
                             m_CurrentInvokeId = "";
                             m_CurrentInvokeId1 = "";
+                            m_CurrentInvokeId2 = "";
 
                             errortext = "Reading IRDA Index DeviceID 12 failed.";
                         }
                         else if (!m_Comm.TransactionRequest(m_CurrentInvokeId2,
                             clsFdtIRDACommHelper.MakeReadTransaction(m_CommunicationReference, 21, 0)))
                         {
-                            // Only the first two ids are cleared when the third request fails, so
-                            // the completion check still waits for id 2.
                             m_CurrentInvokeId = "";
                             m_CurrentInvokeId1 = "";
+                            m_CurrentInvokeId2 = "";
 
                             errortext = "Reading IRDA Index ProductName 21 failed.";
                         }
@@ -199,6 +200,7 @@ namespace TeldaRo.Classes.Actions
                 {
                     SetErrorText(errortext);
                     SetState(enumActionState.DONEERROR);
+                    if (ReleaseCommunicatonReference) ReleaseCommunicationReference();
                 }
             }
         }
@@ -220,6 +222,7 @@ namespace TeldaRo.Classes.Actions
         void IFdtCommunicationEvents.OnTransactionResponse(string invokeId, string response)
         {
             string errortext = "";
+            bool bcomplete = false;
 
             lock (m_LockObject)
             {
@@ -314,6 +317,7 @@ namespace TeldaRo.Classes.Actions
 
                     m_CurrentInvokeId2 = "";
                 }
+                bcomplete = (m_CurrentInvokeId == "" && m_CurrentInvokeId1 == "" && m_CurrentInvokeId2 == "");
             }
 
             if (errortext != "")
@@ -323,8 +327,8 @@ namespace TeldaRo.Classes.Actions
 
 
             // Completion requires all three ids to be empty, whether each was answered or
-            // cancelled.
-            if (m_CurrentInvokeId == "" && m_CurrentInvokeId1 == "" && m_CurrentInvokeId2 == "")
+            // cancelled; it is read under the lock, so only the last response completes.
+            if (bcomplete)
             {
                 if (ReleaseCommunicatonReference)
                 {

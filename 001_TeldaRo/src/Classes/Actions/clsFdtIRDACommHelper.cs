@@ -150,13 +150,12 @@ namespace TeldaRo.Classes.Actions
 		}
 
 		/// <summary>
-		/// The subindex parameter is accepted but never written into the request, so only the index
-		/// reaches the device.
+		/// Index and subindex are written in decimal.
 		/// </summary>
 		public static string MakeReadTransaction(string commref, ushort index, byte subindex = 0)
 		{
 			string rslt = CXML_START;
-			rslt += "<ReadRequest communicationReference=\"" + commref + "\" index=\"" + index.ToString() + "\" />\n";
+			rslt += "<ReadRequest communicationReference=\"" + commref + "\" index=\"" + index.ToString() + "\" subIndex=\"" + subindex.ToString() + "\"/>\n";
 			rslt += CXML_END;
 
 			return rslt;

@@ -171,9 +171,8 @@ namespace TeldaRo.Classes.DeviceDescription
 
 					if (xdevlist != null)
 					{
-						// Casting every child to XmlElement throws if the DTMS element contains
-						// comments or text nodes.
-						foreach (XmlElement device in xdevlist.ChildNodes)
+						// Only the DTM elements are taken, so comments and text nodes are skipped.
+						foreach (XmlElement device in xdevlist.SelectNodes("DTM"))
 						{
 							if (device.Name == "DTM")
 							{

@@ -24,8 +24,8 @@ namespace TeldaRo.Classes.General
             try
             {
                 // With throwOnMissingSubKey set to false, a missing section still returns true.
-                // Any other exception, such as existing subkeys or denied access, returns false.
-                hKey.DeleteSubKey(section, false);
+                // Subsections are deleted with it; any exception, such as denied access, returns false.
+                hKey.DeleteSubKeyTree(section, false);
                 ret = true;
             }catch
             {
@@ -68,6 +68,10 @@ namespace TeldaRo.Classes.General
             {
                 //silence
             }
+            finally
+            {
+                if (key != null) key.Close();
+            }
             return list;
         }
  
@@ -104,6 +108,10 @@ namespace TeldaRo.Classes.General
             catch (Exception)
             {
             } 
+            finally
+            {
+                if (rKey != null) rKey.Close();
+            }
             return lpszReturn;        
         }
 
@@ -139,6 +147,10 @@ namespace TeldaRo.Classes.General
             {
                 bResult = false;
             }
+            finally
+            {
+                if (rKey != null) rKey.Close();
+            }
             return bResult;
         }
 
@@ -171,6 +183,10 @@ namespace TeldaRo.Classes.General
             }catch
             {
                 bResult = false;
+            }
+            finally
+            {
+                if (rKey != null) rKey.Close();
             }
             return bResult;
         }
@@ -210,6 +226,10 @@ namespace TeldaRo.Classes.General
             {
                 bResult = false;
             }
+            finally
+            {
+                if (rKey != null) rKey.Close();
+            }
             return bResult;
         }
 
@@ -221,7 +241,7 @@ namespace TeldaRo.Classes.General
             RegistryKey rKey = hKey.OpenSubKey(key, false);
             if (rKey != null)
             {
-                return rKey.GetSubKeyNames();		// for enumerating all subkey names of the opened subkey.
+                using (rKey) return rKey.GetSubKeyNames();		// for enumerating all subkey names of the opened subkey.
             }
             return null;
         }
@@ -236,9 +256,9 @@ namespace TeldaRo.Classes.General
             bRet = false;
             try
             {
-                // The opened key is discarded. The result only reflects whether opening threw, so
-                // a missing key still counts as allowed.
-                hKey.OpenSubKey(lpszSubKey, (action == REG_WRITE_ALLOWED));
+                // The opened key is closed at once. The result only reflects whether opening threw,
+                // so a missing key still counts as allowed.
+                hKey.OpenSubKey(lpszSubKey, (action == REG_WRITE_ALLOWED))?.Close();
                 bRet = true;            // <Attention> In the original implementation it is not clear if the return
                                         // value should depend on test of read or write accesses. Since OpenSubKeys
                                         // does not throw Security or IO exeptions if the key is not existing,
