@@ -1,6 +1,5 @@
 using PWID;
 using PWBaseAddin;
-using A = PWBaseAddin.ActionClasses;
 using PWBaseAddin.BaseClasses;
 
 namespace PWBaseAddin.ActionClasses
