@@ -105,10 +105,8 @@ namespace TeldaRo.Classes.Actions
 
                             m_CurrentInvokeId = clsToolFunctions.GetGuid();
 
-                            // The protocol id is given inline here, while the IO-Link action takes
-                            // it from its helper class.
                             bok = m_Comm.ConnectRequest(this, m_CurrentInvokeId,
-                                "B029D3CD-2147-4259-9950-926DB57E9323", clsFdtIRDACommHelper.GetConnectRequest(systag));
+                                clsFdtIRDACommHelper.CPROTID, clsFdtIRDACommHelper.GetConnectRequest(systag));
 
                             if (!bok)
                             {
