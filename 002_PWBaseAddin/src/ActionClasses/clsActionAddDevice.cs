@@ -51,8 +51,7 @@ namespace PWBaseAddin.ActionClasses
 
         protected override void DoStartAction()
         {
-            bool ret = false;
-            ret = true;
+            bool ret = true;
             if (m_CatalogueNode == null)
             {
                 SetErrorText("No catalogue node defined");

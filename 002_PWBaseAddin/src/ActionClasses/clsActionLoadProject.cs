@@ -30,8 +30,7 @@ namespace PWBaseAddin.ActionClasses
         }
         protected override void DoStartAction()
         {
-            bool ret = false;
-            ret = true;
+            bool ret = true;
             // A missing file fails at once, so the kernel is never asked to open it.
             if (File.Exists(m_ProjectName) == false)
             {

@@ -29,8 +29,7 @@ namespace PWBaseAddin.ActionClasses
         }
         protected override void DoStartAction()
         {
-            bool ret = false;
-            ret = true;
+            bool ret = true;
             if (ret == true)
             {
                 if (Addin.UIKernel != null)

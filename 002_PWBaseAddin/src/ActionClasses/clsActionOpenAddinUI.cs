@@ -54,8 +54,7 @@ namespace PWBaseAddin.ActionClasses
         }
         protected override void DoStartAction()
         {
-            bool ret = false;
-            ret = true;
+            bool ret = true;
             if (m_UiAddin == null)
             {
                 SetErrorText("No addin defined");

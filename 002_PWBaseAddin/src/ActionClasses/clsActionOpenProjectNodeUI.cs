@@ -33,8 +33,7 @@ namespace PWBaseAddin.ActionClasses
         }
         protected override void DoStartAction()
         {
-            bool ret = false;
-            ret = true;
+            bool ret = true;
             if (m_Node == null)
             {
                 SetErrorText("No project node defined");

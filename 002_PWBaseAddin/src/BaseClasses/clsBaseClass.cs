@@ -50,10 +50,7 @@ namespace PWBaseAddin.BaseClasses
 		/// <returns></returns>
 		protected virtual bool Dispose(bool disposing)
 		{
-			bool bret = false;
-		
-			bret = true;
-			return bret;
+			return true;
 		}
 				
 		/// <summary>

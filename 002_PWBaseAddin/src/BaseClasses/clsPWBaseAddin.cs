@@ -55,10 +55,9 @@ namespace PWBaseAddin.BaseClasses
 		/// </summary>
 		protected override bool Dispose(bool disposing)
 		{
-			bool bret = false;
 			// The base clean-up runs first, then the kernel is dropped. UIKernel is null after
 			// Dispose.
-			bret = base.Dispose(disposing);
+			bool bret = base.Dispose(disposing);
 			m_UIKernel = null;
 			return bret;
 		}
@@ -66,11 +65,8 @@ namespace PWBaseAddin.BaseClasses
 		#region interface method implementation
 		string PWID.IPACTwareControlInformation.GetUserInterfaceProgId(PWID.PACTwareEnumUserinterfaceType typ, string typinfo)
 		{
-			string strret = "";
-			
 			// get control info
-			strret = GetUserInterfaceControlName(typ, typinfo);
-			return strret;
+			return GetUserInterfaceControlName(typ, typinfo);
 		}
 
 		/// <summary>
@@ -78,11 +74,8 @@ namespace PWBaseAddin.BaseClasses
 		/// </summary>
 		string PWID.IPACTwareControlInformation1.GetUserInterfaceProgId(PWID.PACTwareEnumUserinterfaceType typ, string typinfo, ref PWID.PACTwareEnumWindowDisplayTyp windowdisplaytyp)
 		{
-			string strret = "";
-			
 			// get control info
-			strret = GetUserInterfaceControlName(typ, typinfo, ref windowdisplaytyp);
-			return strret;
+			return GetUserInterfaceControlName(typ, typinfo, ref windowdisplaytyp);
 		}
 
 		PWID.IPACTwareMenu PWID.IPACTwareAddinKernel.GetMenu(PWID.PACTwareEnumMenuTyp typ, PWID.IPACTwareProjectNode node)
@@ -128,18 +121,12 @@ namespace PWBaseAddin.BaseClasses
 
 		string PWID.IPACTwareAddinKernel.StartApplication(PWID.PACTwareEnumUserinterfaceType typ, string typinfo)
 		{
-			string strret = "";
-
-			strret = OnStartApplication(typ, typinfo);
-			return strret;
+			return OnStartApplication(typ, typinfo);
 		}
 
 		bool PWID.IPACTwareAddinKernel.TerminateApplication(string refid)
 		{
-			bool bret = false;
-
-			bret = OnTerminateApplication(refid);
-			return bret;
+			return OnTerminateApplication(refid);
 		}
 
 		PWID.PACTwareEnumAddinTyp PWID.IPACTwareAddinKernel.Typ
@@ -493,11 +480,7 @@ namespace PWBaseAddin.HelperClasses
 		  /// </summary>
 		  protected override bool Dispose(bool disposing)
 		  {
-			  bool bret = false;
-			  
-			  bret = base.Dispose (disposing);
-
-			  return bret;
+			  return base.Dispose (disposing);
 		  }
 
         /// <summary>

@@ -146,11 +146,9 @@ namespace PWBaseAddin.BaseClasses
 		/// </summary>
 		protected override bool Dispose(bool disposing)
 		{
-			bool bret = false;
-
 			// bret is true on every branch, so the icon references are always cleared and the base
 			// Dispose always runs.
-			bret = true;
+			bool bret = true;
 			if (disposing)
 			{
 				try	// dispose objects that were allocated in  constructor if disposing is true

@@ -203,9 +203,8 @@ namespace PWBaseAddin.BaseControls
 
 		bool PWID.IPACTwareControl.Unload()
 		{
-			bool bret = false;
 			// If OnControlUnload returns false, the host is not told and the control stays loaded.
-			bret = OnControlUnload();
+			bool bret = OnControlUnload();
 			if (bret)
 			{
 				if (m_ControlEvents != null)

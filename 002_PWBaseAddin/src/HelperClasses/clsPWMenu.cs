@@ -56,8 +56,7 @@ namespace PWBaseAddin.HelperClasses
          #region destructor
          protected override bool Dispose(bool disposing)
          {
-             bool ret = false;
-             ret=base.Dispose(disposing);
+             bool ret = base.Dispose(disposing);
              m_Col = null;
              return ret;
          }
@@ -91,8 +90,7 @@ namespace PWBaseAddin.HelperClasses
                 // position, so 1 returns m_Col[0].
                 if (key is string)
                 {
-                    int index = -1;
-                    index = GetIndex((string)key);
+                    int index = GetIndex((string)key);
                     if (index >= 0)
                     {
                         ret = m_Col[index];

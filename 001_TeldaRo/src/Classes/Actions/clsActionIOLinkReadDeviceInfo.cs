@@ -232,9 +232,7 @@ namespace TeldaRo.Classes.Actions
             {
                 if (invokeId == m_CurrentInvokeId)
                 {
-                    byte[] data = null;
-
-                    data = clsFdtIoLinkCommHelper.InterpretReadResponse(response, out errortext);
+                    byte[] data = clsFdtIoLinkCommHelper.InterpretReadResponse(response, out errortext);
 
                     if (data != null && data.Length >= 12)
                     {
@@ -267,9 +265,7 @@ namespace TeldaRo.Classes.Actions
                 }
                 else if (invokeId == m_CurrentInvokeId1)
                 {
-                    byte[] data = null;
-
-                    data = clsFdtIoLinkCommHelper.InterpretReadResponse(response, out errortext);
+                    byte[] data = clsFdtIoLinkCommHelper.InterpretReadResponse(response, out errortext);
 
                     // An empty byte array is still accepted and gives an empty product name.
                     if (data != null)

@@ -226,9 +226,7 @@ namespace TeldaRo.Classes.Actions
             {
                 if (invokeId == m_CurrentInvokeId)
                 {
-                    byte[] data = null;
-
-                    data = clsFdtIRDACommHelper.InterpretReadResponse(response, out errortext);
+                    byte[] data = clsFdtIRDACommHelper.InterpretReadResponse(response, out errortext);
 
                     // The vendor response needs at least 2 bytes.
                     if (data != null && data.Length >= 2)
@@ -257,9 +255,7 @@ namespace TeldaRo.Classes.Actions
                 }
                 else if (invokeId == m_CurrentInvokeId1)
                 {
-                    byte[] data = null;
-
-                    data = clsFdtIRDACommHelper.InterpretReadResponse(response, out errortext);
+                    byte[] data = clsFdtIRDACommHelper.InterpretReadResponse(response, out errortext);
 
                     // The device response needs at least 3 bytes, for offsets 0 to 2.
                     if (data != null && data.Length >= 3)
@@ -291,9 +287,7 @@ namespace TeldaRo.Classes.Actions
                 }
                 else if (invokeId == m_CurrentInvokeId2)
                 {
-                    byte[] data = null;
-
-                    data = clsFdtIRDACommHelper.InterpretReadResponse(response, out errortext);
+                    byte[] data = clsFdtIRDACommHelper.InterpretReadResponse(response, out errortext);
 
                     // An empty response is accepted and gives an empty product name.
                     if (data != null)

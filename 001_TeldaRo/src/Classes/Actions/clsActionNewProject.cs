@@ -36,10 +36,9 @@ namespace TeldaRo.Classes.Actions
 
         protected override void DoStartAction()
         {
-            bool bok = false;
             // Allow to call this action on every node
             //
-            bok = true;
+            bool bok = true;
 
             if (bok)
             {

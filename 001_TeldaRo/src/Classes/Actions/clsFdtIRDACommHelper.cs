@@ -22,9 +22,7 @@ namespace TeldaRo.Classes.Actions
 
 		public static string GetConnectRequest(string systemtag)
 		{
-			string rslt = "";
-
-			rslt = CXML_START;
+			string rslt = CXML_START;
 			// The system tag is pasted into the attribute as it stands, with no escaping of quotes
 			// or angle brackets.
 			rslt += "<ConnectRequest systemTag=\"" + systemtag + "\"/>\n";
@@ -35,9 +33,7 @@ namespace TeldaRo.Classes.Actions
 
 		public static string GetDisconnectRequest(string commref)
 		{
-			string rslt = "";
-
-			rslt = CXML_START;
+			string rslt = CXML_START;
 			rslt += "<DisconnectRequest communicationReference=\"" + commref + "\"/>\n";
 			rslt += CXML_END;
 

@@ -19,9 +19,7 @@ namespace TeldaRo.Classes.Actions
 
         public static string GetConnectRequest(string systemtag)
         {
-            string connectrequest;
-
-            connectrequest = CXML_START;
+            string connectrequest = CXML_START;
             // The system tag is inserted without escaping, so a quote or angle bracket in it would
             // break the XML.
             connectrequest += "<ConnectRequest systemTag=\"" + systemtag + "\"/>\n";
@@ -33,9 +31,7 @@ namespace TeldaRo.Classes.Actions
 
         public static string GetDisconnectRequest(string commref)
         {
-            string disconnectreq = "";
-
-            disconnectreq = CXML_START;
+            string disconnectreq = CXML_START;
 
             disconnectreq += "<DisconnectRequest communicationReference=\"" +
                 commref + "\"/>\n";

@@ -127,8 +127,6 @@ namespace TeldaRo.Classes.General
 
             try
             {
-                bResult = false;
-
                 if (!String.IsNullOrEmpty(subsection))
                 {
                     mainsection +=@"\" + subsection;
@@ -166,8 +164,6 @@ namespace TeldaRo.Classes.General
             
             try
             {
-                bResult = false;
-
                 if (!String.IsNullOrEmpty(subsection))
                 {
                     mainsection +=@"\" + subsection;
@@ -202,8 +198,6 @@ namespace TeldaRo.Classes.General
             
             try
             {
-                bResult = false;
-
                 // <Attention>
                 // In fact the original implementation didn't handle the case that the subsection
                 // is empty. This  function would throw an null reference exception in this case.
@@ -252,8 +246,6 @@ namespace TeldaRo.Classes.General
                                             short action)                   // Wanted action (REG_...)
         {
             bool bRet = false;
-            
-            bRet = false;
             try
             {
                 // The opened key is closed at once. The result only reflects whether opening threw,
