@@ -149,7 +149,7 @@ namespace PWBaseAddin.BaseClasses
 					// implements IPACTwareAddinKernelEvents.
 					if (m_UIKernel is IPACTwareAddinKernelEvents)
 					{
-						((IPACTwareAddinKernelEvents) m_UIKernel).OnUnload((IPACTwareAddinKernel) this);
+						((IPACTwareAddinKernelEvents) m_UIKernel).OnUnload(this);
 					}
 				}
 			}

@@ -167,10 +167,8 @@ namespace PWBaseAddin.BaseControls
 			m_SourceObject = srcobj as PWBaseAddin.BaseClasses.clsPWBaseAddin;
 			if (m_SourceObject != null)
 			{
-				// These casts cannot fail, because clsPWBaseAddin derives from clsPWBaseClass,
-				// which implements both interfaces.
-				PWID.IPACTwareInfomation Infomation = (PWID.IPACTwareInfomation) m_SourceObject;
-				PWID.IPACTwareDescriptor Descriptor = (PWID.IPACTwareDescriptor) m_SourceObject;
+				PWID.IPACTwareInfomation Infomation = m_SourceObject;
+				PWID.IPACTwareDescriptor Descriptor = m_SourceObject;
 				// variables
 				if (m_Icon == null) m_Icon = Infomation.Icon;
 				this.m_CompanyIcon= Infomation.CompanyIcon;

@@ -53,7 +53,7 @@ namespace TeldaRo.Classes.General
 
 		public static long MakeDWord(int high, int low)
 		{
-			return ((long)(high & 0xFFFF) << 16) | (long)(low & 0xFFFF);
+			return ((long)(high & 0xFFFF) << 16) | (low & 0xFFFF);
 		}
 
 		/// <summary>
