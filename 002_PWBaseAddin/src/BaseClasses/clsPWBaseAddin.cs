@@ -240,9 +240,9 @@ namespace PWBaseAddin.BaseClasses
 				case PWID.PACTwareEnumUserinterfaceType.AddinHelpAbout: // This function return the string for the 'About' menu item
 					{
 						// Initialize Control info
-						Assembly asred = Assembly.GetAssembly(typeof(PWBaseAddin.Controls.ctrlPWAddinAboutBox));
+						Assembly assembly = Assembly.GetAssembly(typeof(PWBaseAddin.Controls.ctrlPWAddinAboutBox));
 						// AssemblyFilename + | + PackageName.ClassName
-						strret = asred.Location + "|" + "PWBaseAddin.Controls.ctrlPWAddinAboutBox";
+						strret = assembly.Location + "|" + "PWBaseAddin.Controls.ctrlPWAddinAboutBox";
 					}
 					break;
 				default:

@@ -201,9 +201,9 @@ namespace PWBaseAddin.Controls
 			txtVersion.Text = ((PWID.IPACTwareDescriptor) this.SourceObject).version;
 			// The path shown is the file of the addin's concrete type, which may differ from this
 			// library's file.
-			Assembly ass = Assembly.GetAssembly(SourceObject.GetType());
-			txtPath.Text = ass.Location;
-			ToolTip.SetToolTip(txtPath, ass.Location);
+			Assembly assembly = Assembly.GetAssembly(SourceObject.GetType());
+			txtPath.Text = assembly.Location;
+			ToolTip.SetToolTip(txtPath, assembly.Location);
 			bret = true;
 			return bret;
 		}

@@ -76,17 +76,17 @@ namespace TeldaRo.Classes.Actions
         {
             // The field is taken and cleared first, so the callback finishes the project at most
             // once.
-            PWID.IPACTwareAction pwaction1 = m_PWAction;
+            PWID.IPACTwareAction pwaction = m_PWAction;
 
             m_PWAction = null;
 
-            if (pwaction1 != null)
+            if (pwaction != null)
             {
                 try
                 {
-                    bool bok1 = pwaction1.EndNewProject(result);
+                    bool bok = pwaction.EndNewProject(result);
 
-                    if (bok1)
+                    if (bok)
                     {
                         SetState(enumActionState.DONESUCCESS);
                     }
