@@ -182,7 +182,7 @@ namespace TeldaRo.Classes
             }
             // The reader's identity bytes are copied into fields in the callback, before the
             // device search runs.
-            m_ActionReadDevInfo.StateChanged += ActionIOLinkReadDeviceInfo_StateChanged;
+            m_ActionReadDevInfo.StateChanged += ActionReadDeviceInfo_StateChanged;
             m_ActionReadDevInfo.StartAction();
         }
 
@@ -474,7 +474,7 @@ namespace TeldaRo.Classes
         }
 
         //--------------------------------------------------------------------------
-        private void ActionIOLinkReadDeviceInfo_StateChanged(object sender, enumActionState newstate)
+        private void ActionReadDeviceInfo_StateChanged(object sender, enumActionState newstate)
         {
             clsActionReadDeviceInfo  action = sender as clsActionReadDeviceInfo;
             
