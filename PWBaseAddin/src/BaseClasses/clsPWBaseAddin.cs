@@ -96,14 +96,11 @@ namespace PWBaseAddin.BaseClasses
 
 		bool PWID.IPACTwareAddinKernel.Initialise(PWID.IPACTwareUIKernel kernel)
 		{
-			bool bret = false;
-
 			// save kernel
 			m_UIKernel = kernel;
 
 			// initialise this object
-			bret = InitializeObject();
-			return bret;
+			return InitializeObject();
 		}
 
 		int PWID.IPACTwareAddinKernel.Language
@@ -260,12 +257,9 @@ namespace PWBaseAddin.BaseClasses
 		/// <returns>strret = ProgId.AssemblyName|PackageName.ClassName</returns>
 		protected virtual string GetUserInterfaceControlName(PWID.PACTwareEnumUserinterfaceType typ, string typinfo, ref PWID.PACTwareEnumWindowDisplayTyp windowdisplaytyp)
 		{
-			string strret = "";
-			
 			// set Display Typ
 			windowdisplaytyp = PWID.PACTwareEnumWindowDisplayTyp.EnumToolwindow;
-			strret = GetUserInterfaceControlName(typ, typinfo);
-			return strret;
+			return GetUserInterfaceControlName(typ, typinfo);
 		}
 
 		/// <summary>

@@ -194,8 +194,6 @@ namespace PWBaseAddin.Controls
 
 		protected override bool OnControlInitialise()
 		{
-			bool bret = false;
-
 			// SourceObject is never null here, because the base Initialise only calls this
 			// override after a clsPWBaseAddin was supplied.
 			txtVersion.Text = ((PWID.IPACTwareDescriptor) this.SourceObject).version;
@@ -204,8 +202,7 @@ namespace PWBaseAddin.Controls
 			Assembly assembly = Assembly.GetAssembly(SourceObject.GetType());
 			txtPath.Text = assembly.Location;
 			ToolTip.SetToolTip(txtPath, assembly.Location);
-			bret = true;
-			return bret;
+			return true;
 		}
 		#endregion
 	}
